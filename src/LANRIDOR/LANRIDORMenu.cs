@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace LANRIDOR
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class LANRIDORMenu : MonoBehaviour {
+        
+    }
+}

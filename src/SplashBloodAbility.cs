@@ -1,0 +1,62 @@
+using UnityEngine;
+
+[Prefix("Всплески крови", null, PrefixAttribute.PrefixType.Show)]
+[RequiredAbility(new[] {typeof(Health)})]
+public class SplashBloodAbility : Ability
+{
+	private Health health;
+
+	public float bloodLifetime = 3f;
+
+	public bool bloodOnAbilityPosition = true;
+
+	public override void AbilityStart()
+	{
+		// When blood is turned off globally, the ability stays deactivated and never subscribes.
+		if (GamePrefabs.Prefabs.useBlood)
+		{
+			health = GetAbility<Health>();
+			health.Damaged += OnDamage;
+		}
+		else
+		{
+			AddDeactivator(this);
+		}
+		base.AbilityStart();
+	}
+
+	protected override void OnActivate()
+	{
+		base.OnActivate();
+		if (health != null)
+		{
+			// Both AbilityStart and OnActivate subscribe to Damaged, so OnDeactivate has to undo
+			// it.
+			health.Damaged += OnDamage;
+		}
+	}
+
+	protected override void OnDeactivate()
+	{
+		base.OnDeactivate();
+		if (health != null)
+		{
+			health.Damaged -= OnDamage;
+		}
+	}
+
+	public void OnDamage(Object source, Health health, string message)
+	{
+		GameObject gameObject;
+		if (bloodOnAbilityPosition)
+		{
+			// Each hit spawns a random blood effect, which is destroyed after bloodLifetime.
+			gameObject = (Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), transform.position, transform.rotation) as GameObject);
+		}
+		else
+		{
+			gameObject = (Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), animal.animalTransform.position, animal.animalTransform.rotation) as GameObject);
+		}
+		Destroy(gameObject, bloodLifetime);
+	}
+}
