@@ -42,7 +42,7 @@ public class Endurance : StatAbility
             }
             else
             {
-                regen = Regeneration/2f;
+                regen = regenRate/2f;
             }
         }
         Value += regen*refreshTime; 

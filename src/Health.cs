@@ -26,7 +26,7 @@ public class Health : StatAbility
         getAllysAbility = GetAbility<GetAllysAbility>();
     }
 
-    public bool ApplyDamage(UnityEngine.Object source, string message, float damage, bool isAttack, bool playSound = true)
+    public bool ApplyDamage(UnityEngine.Object source, string message, float damage, bool isAttack = true, bool playSound = true)
     {
         // A dead animal takes no more damage and does not die twice.
         if (Value == 0f)

@@ -15,6 +15,7 @@ public class HowlAbility : ActiveAbility
         base.AbilityStart();
         endurance = this.GetAbility<Endurance>();
         move = this.GetAbility<MoveAbility>();
+        AddActivator(this);
     }
 
     public override void Act()

@@ -29,6 +29,7 @@ public class HuntAbility : ActiveAbility
     public float damageMultiplier = 1;
     public float enduranceCost = 0.3f;
     public float maximumEnemySize = 2f;
+    float startHuntRadius;
 
     [HideInInspector] public Coroutine showEnemiesHealthCoroutine;
 
@@ -52,6 +53,7 @@ public class HuntAbility : ActiveAbility
 
     public override void AbilityAwake()
     {
+        startHuntRadius = huntRadius;
         disableAbilityItself = false;
         base.AbilityAwake();
     }
@@ -355,9 +357,8 @@ public class HuntAbility : ActiveAbility
 
         if (playerAbility)
         {
-            // This compounds on the current radius, so calling it repeatedly keeps increasing the
-            // radius.
-            huntRadius += huntRadius * perLevelMultiplier * level;
+            // Grows from the starting radius, so calling it again for the same level changes nothing.
+            huntRadius = startHuntRadius + startHuntRadius * perLevelMultiplier * level;
         }
     }
 

@@ -177,7 +177,7 @@ public class JumpAttackAbility : ActiveAbility
     public override void ApplyCloudData(Animal.CloudAbilitiesData data)
     {
         damage = data.baseLevel;
-        perLevelDamageBonus = data.perLevelBonus;
+        addAttackValue = data.perLevelBonus;
         baseCooldown = data.regeneration;
         perLevelCoolDownBonus = data.perLevelRegenerationBonus;
     }

@@ -35,6 +35,8 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 
 	public float damagePerSecond = 5f;
 
+	private float startPoisonDuration;
+
 	public float neededVenom = 15f;
 
 	private Venom venom;
@@ -72,6 +74,7 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 
 	public override void AbilityAwake()
 	{
+		startPoisonDuration = poisonDuration;
 		otherAnimalsHealths = new List<Health>();
 		poisonedHealths = new List<PoisonedHealth>();
 		// The ability manages its own activators based on venom, so it is not switched off by the
@@ -169,10 +172,9 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 		poisonedHealths.RemoveAll((PoisonedHealth o) => (Object)o.health == health);
 	}
 
-	// This adds to the current duration rather than setting it from a base, so each call grows it
-	// again: 10 + 2*2 = 14 at level 2.
+	// Grows from the starting duration: 10 + 2*2 = 14 at level 2, however often it is called.
 	public override void UpdateLevel()
 	{
-		poisonDuration += perLevelDurationEncrease * level;
+		poisonDuration = startPoisonDuration + perLevelDurationEncrease * level;
 	}
 }

@@ -102,6 +102,10 @@ public class SleepAbility : ActiveAbility, IItemChecker
 		Time.timeScale = 1f;
 		UIController.Instance.FadeTo(new Color(0f, 0f, 0f, 0f), 1f);
 		UIController.Instance.SetControlButtons(true);
+		if (animal.cc != null)
+		{
+			animal.cc.enabled = true;
+		}
 		if (animal.rb != null)
 		{
 			animal.rb.constraints = constraints;

@@ -16,7 +16,6 @@ public class SplashBloodAbility : Ability
 		if (GamePrefabs.Prefabs.useBlood)
 		{
 			health = GetAbility<Health>();
-			health.Damaged += OnDamage;
 		}
 		else
 		{
@@ -30,8 +29,7 @@ public class SplashBloodAbility : Ability
 		base.OnActivate();
 		if (health != null)
 		{
-			// Both AbilityStart and OnActivate subscribe to Damaged, so OnDeactivate has to undo
-			// it.
+			// Subscribed while active only, so OnDeactivate undoes it.
 			health.Damaged += OnDamage;
 		}
 	}

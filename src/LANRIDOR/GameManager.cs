@@ -95,8 +95,7 @@ namespace LANRIDOR
         private bool isAngryAnimal;
 
         /// <summary>
-        /// Reads settings.isAngryAnimal, not the serialized isAngryAnimal field, so SetAngryAnimal
-        /// has no effect on this value.
+        /// Reads settings.isAngryAnimal, the value SetAngryAnimal writes.
         /// </summary>
         public bool IsAngryAnimal
         {
@@ -277,14 +276,14 @@ namespace LANRIDOR
         public void ButtonNextLevel()
         {
             // Only logs the level number it expects to load next.
-            Debug.Log("<color=yellow><b>Уровень " + (PlayerPrefs.GetInt("currentLevel" +
-           SaveManager.Instance.saveCell.CURRENT_ANIMAL) + 1).ToString() + " загружен</b></color>");
+            Debug.Log("<color=yellow><b>Уровень " + (PlayerPrefs.GetInt("levelCurrent") + 1).ToString() +
+           " загружен</b></color>");
 
             Time.timeScale = 1;
-            // Advances the per-animal level only while it is below levelMax, so on the last level
-            // the same level is reloaded.
-            if (PlayerPrefs.GetInt("currentLevel" + SaveManager.Instance.saveCell.CURRENT_ANIMAL) < PlayerPrefs.GetInt("levelMax"))
-                PlayerPrefs.SetInt("currentLevel" + SaveManager.Instance.saveCell.CURRENT_ANIMAL, PlayerPrefs.GetInt("currentLevel" + SaveManager.Instance.saveCell.CURRENT_ANIMAL) + 1);
+            // Advances levelCurrent only while it is below levelMax, so on the last level the same
+            // level is reloaded.
+            if (PlayerPrefs.GetInt("levelCurrent") < PlayerPrefs.GetInt("levelMax"))
+                PlayerPrefs.SetInt("levelCurrent", PlayerPrefs.GetInt("levelCurrent") + 1);
             SceneManager.LoadScene("game");      
         }
 
@@ -572,7 +571,6 @@ namespace LANRIDOR
             {
                 OnAdsLoaded(true);
             }
-            // These handlers are subscribed on every Awake and never unsubscribed in OnDestroy.
             LANRIDORCheatGUI.OnAddMoney += AddMoney;
             LANRIDORCheatGUI.OnClearPrefs += ClearPrefs;
         }
@@ -597,16 +595,11 @@ namespace LANRIDOR
         }
 
         /// <summary>
-        /// Cheat handler: adds a fixed 10000 to the saved money. It does not update scores or the
-        /// UI.
+        /// Cheat handler: adds a fixed 10000 to the money.
         /// </summary>
         void AddMoney()
         {
-            if (SaveManager.Instance && SaveManager.Instance.saveCell)
-            {
-                SaveManager.Instance.saveCell.MONEY += 10000;
-                SaveManager.Instance.SaveData();
-            }
+            AddMoney(10000);
         }
 
         public void GetReward()
@@ -654,6 +647,9 @@ namespace LANRIDOR
         void OnDestroy()
         {
             GBNHZinit.RemoveOnLoadListener(OnAdsLoaded);
+            LANRIDORCheatGUI.OnAddMoney -= AddMoney;
+            LANRIDORCheatGUI.OnClearPrefs -= ClearPrefs;
+            LANRIDORCheatGUI.OnWinLevel -= CompleteMission;
         }
 
         void Init()
@@ -907,7 +903,7 @@ namespace LANRIDOR
 
         public void SetAngryAnimal(bool isAngryAnimal)
         {
-            this.isAngryAnimal = isAngryAnimal;
+            settings.isAngryAnimal = isAngryAnimal;
         }
     }
 }

@@ -25,6 +25,20 @@ public class LevelButton : MonoBehaviour {
 	public GameObject[] starsOpened;
 	public GameObject[] starsLocked;
 
+	// A level is open when it is the first or the level before it has stars.
+	void Start()
+	{
+		PlayerPrefs.SetInt("levelMax", Mathf.Max(PlayerPrefs.GetInt("levelMax"), levelNumber));
+		if (levelNumber == 1 || PlayerPrefs.GetInt("levelStars" + (levelNumber - 1)) > 0)
+		{
+			SetStars(PlayerPrefs.GetInt("levelStars" + levelNumber));
+		}
+		else
+		{
+			SetStars(-1);
+		}
+	}
+
 	public void LoadLevel()
 	{
 		Time.timeScale = 1;

@@ -1,0 +1,6 @@
+/// <summary>
+/// A mark on an animal; it has no members.
+/// </summary>
+public class BossAbility : Ability
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An animal not played by the player.
+/// </summary>
+public class Bot : Animal
+{
+}

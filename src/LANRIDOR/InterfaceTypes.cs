@@ -1,0 +1,4 @@
+namespace LANRIDOR
+{
+    public enum InterfaceTypes { Any, Default, Alternative }
+}

@@ -1,0 +1,11 @@
+using System;
+
+[Flags]
+public enum RefreshMask
+{
+    Update = 1,
+    FixedUpdate = 2,
+    Timer = 4,
+    OnActivate = 8,
+    UpdateOrTimer = Update | Timer
+}

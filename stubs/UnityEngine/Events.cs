@@ -1,0 +1,19 @@
+// Stand-in for the Unity engine (not Unity's code): events.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events;
+
+public delegate void UnityAction();
+
+public class UnityEvent
+{
+    readonly List<UnityAction> calls = new();
+    public void AddListener(UnityAction call) => calls.Add(call);
+    public void RemoveListener(UnityAction call) => calls.RemoveAll(c => c == call);
+    public void RemoveAllListeners() => calls.Clear();
+
+    public void Invoke()
+    {
+        foreach (var call in calls.ToArray()) call();
+    }
+}
