@@ -41,11 +41,10 @@ public static class Program
         Click("Grab");
         Click("Eat");
         Play(0.5f, "dropped and ate the deer");
-        var sprint = player.GetAbility<SprintAbility>();
         player.GetAbility<MoveAbility>().moveDirection = Vector3.forward;
-        sprint.Enable();
+        Click("Sprint");
         Play(1f, "sprinted 1 s");
-        sprint.Disable();
+        Click("Sprint");
         player.GetAbility<MoveAbility>().moveDirection = Vector3.zero;
         Click("JumpAttack");
         Play(2f, "jump attack");

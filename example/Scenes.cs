@@ -55,7 +55,8 @@ public static class Scenes
 
     static GameManager.Panel Panel(GameManager.GameState state, GameObject root, bool useMainCam = true)
     {
-        return new GameManager.Panel { state = state, gameObjects = new[] { root }, useMainCam = useMainCam };
+        // name as OnValidate stores it in the scene file.
+        return new GameManager.Panel { name = state.ToString(), state = state, gameObjects = new[] { root }, useMainCam = useMainCam };
     }
 
     // Objects that GameManager finds on its Awake, so they come first.
@@ -73,6 +74,7 @@ public static class Scenes
         controls = ui.controlButtons.transform;
         ui.fadeImage = Obj("Fade", ui.transform).AddComponent<Image>();
         ui.progressBar = Obj("Progress", ui.transform).AddComponent<Image>();
+        ui.progressBar.gameObject.SetActive(false);
         ui.metersText = NewText("Meters", ui.transform);
         ui.killedText = NewText("Killed", ui.transform);
         ui.spawnedText = NewText("Spawned", ui.transform);
@@ -167,7 +169,8 @@ public static class Scenes
         go.AddComponent<RegenerationAbility>().perLevelRegenerationSpeed = new[] { 0.5f, 1f, 1.5f };
         go.AddComponent<MoveAbility>();
         var sprint = go.AddComponent<SprintAbility>();
-        sprint.button = NewButton("Sprint", controls);
+        // Held down it sprints, let go it stops: here each click switches.
+        sprint.button = NewButton("Sprint", controls, () => (sprint.active ? (UnityAction)sprint.Disable : sprint.Enable)());
         sprint.perLevelSpeedMultipliers = new[] { 1.5f, 1.75f, 2f };
         var longJump = go.AddComponent<LongJumpAbility>();
         longJump.jumpButton = NewButton("LongJump", controls, longJump.Act);
@@ -225,7 +228,9 @@ public static class Scenes
 
         var ui = BuildUI();
         Obj("ControlsPanel", ui.transform).AddComponent<ControlsPanel>();
-        Obj("MapLegend").AddComponent<MapLegendController>().legend = Obj("Legend", ui.transform);
+        var legend = Obj("MapLegend").AddComponent<MapLegendController>();
+        legend.legend = Obj("Legend", ui.transform);
+        legend.legend.SetActive(false);
         BuildPlayer();
         NewBot("Deer", new Vector3(0f, 0f, 9f), 180f, 50f).GetComponent<MoveAbility>().moveDirection = Vector3.forward;
         NewBot("Boar", new Vector3(20f, 0f, 20f), 0f, 80f);
