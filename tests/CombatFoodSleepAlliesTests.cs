@@ -45,7 +45,10 @@ public class CombatFoodSleepAlliesTests : EngineTest
         jumpAttack.ApplyCloudData(new Animal.CloudAbilitiesData { baseLevel = 70f, perLevelBonus = 20f, regeneration = 20f, perLevelRegenerationBonus = -1f });
         int hits = 0;
         jumpAttack.Attacked += (a, h) => hits++;
+        var anim = Player.Instance.gameObject.AddComponent<Animator>();
+        Player.Instance.animators.Add(anim);
         Click(FindButton("JumpAttack"));
+        Assert.True(anim.GetBool("specialAttack"));
         Assert.Equal(90f, Ability<Endurance>().Value);
         Assert.True(Ability<LongJumpAbility>().active);
         Assert.Equal(17f, jumpAttack.buttonCoolDown.Remaining, 3);
@@ -223,11 +226,16 @@ public class CombatFoodSleepAlliesTests : EngineTest
         var food = deer.GetComponent<Food>();
         Assert.Equal((1f, deer.transform, 15f, 20f), (food.size, food.grabPosition, food.healthRestore, food.satietyRestore));
         boar.gameObject.AddComponent<BossAbility>();
-        boar.GetAbility<Health>().ApplyDamage(null, "bite", 100f);
         Reenter(deer);
         Assert.Single(deer.GetComponents<Food>());
+        var car = boar.gameObject.AddComponent<CarAbility>();
+        boar.abilities.Add(car);
         boar.transform.position = new Vector3(-1f, 0f, 2f);
         Host.Step(0.05f);
+        boar.GetAbility<Health>().ApplyDamage(null, "bite", 100f);
+        Assert.Null(boar.GetComponent<Food>());
+        boar.abilities.Remove(car);
+        Reenter(boar);
         Ability<Health>().Value = 50f;
         Ability<Satiety>().Value = 50f;
         Click(FindButton("Eat"));
