@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine (not Unity's code): game objects and their components.
+// Stand-in for the Unity engine's GameObject (not Unity's code).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine;
@@ -102,45 +101,4 @@ public class GameObject : Object
     {
         foreach (var c in components.ToArray()) Host.Send(c, methodName);
     }
-}
-
-public class Component : Object
-{
-    internal bool awoken, started;
-
-    public GameObject gameObject { get; internal set; }
-    public Transform transform => gameObject.transform;
-    public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-    public override string name { get => gameObject.name; set => gameObject.name = value; }
-
-    public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public Component GetComponent(Type type) => gameObject.GetComponent(type);
-    public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-    public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-    public bool CompareTag(string tag) => gameObject.CompareTag(tag);
-    public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-}
-
-public class Behaviour : Component
-{
-    public bool enabled { get; set; } = true;
-}
-
-public class MonoBehaviour : Behaviour
-{
-    public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-
-    public void StopCoroutine(Coroutine routine)
-    {
-        if (routine != null) routine.done = true;
-    }
-
-    public void StopAllCoroutines()
-    {
-        foreach (var co in Host.coroutines) if (co.owner == this) co.done = true;
-    }
-
-    public static void print(object message) => Debug.Log(message);
 }

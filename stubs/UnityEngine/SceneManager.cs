@@ -1,12 +1,5 @@
-// Stand-in for the Unity engine (not Unity's code): scenes, loaded by Host at the end of the frame.
+// Stand-in for the Unity engine's SceneManager (not Unity's code).
 namespace UnityEngine.SceneManagement;
-
-public struct Scene
-{
-    public string name { get; }
-    public int buildIndex { get; }
-    internal Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
-}
 
 public static class SceneManager
 {

@@ -1,29 +1,8 @@
-// Stand-in for the Unity engine (not Unity's code): UI components.
+// Stand-in for the Unity engine's Button (not Unity's code).
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI;
-
-public class Graphic : MonoBehaviour
-{
-    public Color color = Color.white;
-}
-
-public class Image : Graphic
-{
-    public Sprite sprite;
-    public float fillAmount = 1f;
-}
-
-public class Text : Graphic
-{
-    public string text = "";
-}
-
-public class RawImage : Graphic
-{
-    public Texture texture;
-}
 
 // The host clicks a button through OnPointerClick.
 public class Button : MonoBehaviour, IPointerClickHandler

@@ -1,9 +1,7 @@
-// Stand-in for the Unity engine (not Unity's code): events.
+// Stand-in for the Unity engine's UnityEvent (not Unity's code).
 using System.Collections.Generic;
 
 namespace UnityEngine.Events;
-
-public delegate void UnityAction();
 
 public class UnityEvent
 {

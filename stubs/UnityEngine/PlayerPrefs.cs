@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine (not Unity's code): prefs, log, application, screen.
-using System;
+// Stand-in for the Unity engine's PlayerPrefs (not Unity's code).
 using System.Collections.Generic;
 
 namespace UnityEngine;
@@ -18,27 +17,4 @@ public static class PlayerPrefs
     public static void DeleteKey(string key) => values.Remove(key);
     public static void DeleteAll() => values.Clear();
     public static void Save() { }
-}
-
-public static class Debug
-{
-    public static void Log(object message) => Console.WriteLine(message);
-    public static void LogError(object message) => Console.Error.WriteLine(message);
-}
-
-public static class Application
-{
-    public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
-    public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
-}
-
-public static class Screen
-{
-    public static int width => 1280;
-    public static int height => 720;
-}
-
-public class AsyncOperation : YieldInstruction
-{
-    public bool isDone { get; internal set; }
 }

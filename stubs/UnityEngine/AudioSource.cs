@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine's AudioSource (not Unity's code).
+namespace UnityEngine;
+
+public class AudioSource : Behaviour
+{
+    public AudioClip clip;
+    public float volume = 1f;
+    public bool loop;
+    public bool isPlaying { get; private set; }
+    public void Play() => isPlaying = clip != null;
+    public void Stop() => isPlaying = false;
+    public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine's Behaviour (not Unity's code).
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine;
+
+public class Behaviour : Component
+{
+    public bool enabled { get; set; } = true;
+}

@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine's BoxCollider (not Unity's code).
+using System.Collections.Generic;
+using Pairs = System.Collections.Generic.Dictionary<(int, int), (UnityEngine.Collider a, UnityEngine.Collider b)>;
+
+namespace UnityEngine;
+
+public class BoxCollider : Collider
+{
+    public Vector3 center, size = Vector3.one;
+    internal override Vector3 LocalCenter => center;
+    internal override Vector3 LocalSize => size;
+}

@@ -1,0 +1,14 @@
+// Stand-in for the Unity engine's ControllerColliderHit (not Unity's code).
+using System.Collections.Generic;
+using Pairs = System.Collections.Generic.Dictionary<(int, int), (UnityEngine.Collider a, UnityEngine.Collider b)>;
+
+namespace UnityEngine;
+
+public class ControllerColliderHit
+{
+    public CharacterController controller;
+    public Collider collider;
+    public Vector3 point, normal;
+    public GameObject gameObject => collider.gameObject;
+    public Transform transform => collider.transform;
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine's Debug (not Unity's code).
+using System;
+
+namespace UnityEngine;
+
+public static class Debug
+{
+    public static void Log(object message) => Console.WriteLine(message);
+    public static void LogError(object message) => Console.Error.WriteLine(message);
+}

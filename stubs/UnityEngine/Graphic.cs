@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine's Graphic (not Unity's code).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI;
+
+public class Graphic : MonoBehaviour
+{
+    public Color color = Color.white;
+}

@@ -1,0 +1,21 @@
+// Stand-in for the Unity engine's MonoBehaviour (not Unity's code).
+using System.Collections;
+
+namespace UnityEngine;
+
+public class MonoBehaviour : Behaviour
+{
+    public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
+
+    public void StopCoroutine(Coroutine routine)
+    {
+        if (routine != null) routine.done = true;
+    }
+
+    public void StopAllCoroutines()
+    {
+        foreach (var co in Host.coroutines) if (co.owner == this) co.done = true;
+    }
+
+    public static void print(object message) => Debug.Log(message);
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine's Ray (not Unity's code).
+using System.Globalization;
+
+namespace UnityEngine;
+
+public struct Ray
+{
+    public Vector3 origin, direction;
+    public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+}

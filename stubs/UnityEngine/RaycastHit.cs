@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine's RaycastHit (not Unity's code).
+using System.Collections.Generic;
+using Pairs = System.Collections.Generic.Dictionary<(int, int), (UnityEngine.Collider a, UnityEngine.Collider b)>;
+
+namespace UnityEngine;
+
+public struct RaycastHit
+{
+    public Vector3 point, normal;
+    public float distance;
+    public Collider collider;
+    public Transform transform => collider ? collider.transform : null;
+}

@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine's Rigidbody (not Unity's code).
+using System.Collections.Generic;
+using Pairs = System.Collections.Generic.Dictionary<(int, int), (UnityEngine.Collider a, UnityEngine.Collider b)>;
+
+namespace UnityEngine;
+
+public class Rigidbody : Component
+{
+    public Vector3 velocity { get; set; }
+    public bool useGravity { get; set; } = true;
+    public bool isKinematic { get; set; }
+    public float mass { get; set; } = 1f;
+    public RigidbodyConstraints constraints { get; set; }
+    public Vector3 position { get => transform.position; set => transform.position = value; }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine's RigidbodyConstraints (not Unity's code).
+using System;
+using Pairs = System.Collections.Generic.Dictionary<(int, int), (UnityEngine.Collider a, UnityEngine.Collider b)>;
+
+namespace UnityEngine;
+
+[Flags]
+public enum RigidbodyConstraints
+{
+    None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
+    FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+}

@@ -1,0 +1,39 @@
+// Stand-in for the Unity engine's Vector3 (not Unity's code).
+using System;
+using System.Globalization;
+
+namespace UnityEngine;
+
+public struct Vector3
+{
+    public float x, y, z;
+    public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+    public static Vector3 zero => new Vector3(0f, 0f, 0f);
+    public static Vector3 one => new Vector3(1f, 1f, 1f);
+    public static Vector3 up => new Vector3(0f, 1f, 0f);
+    public static Vector3 down => new Vector3(0f, -1f, 0f);
+    public static Vector3 forward => new Vector3(0f, 0f, 1f);
+    public static Vector3 back => new Vector3(0f, 0f, -1f);
+    public static Vector3 right => new Vector3(1f, 0f, 0f);
+    public static Vector3 left => new Vector3(-1f, 0f, 0f);
+    public float this[int i] { get => i == 0 ? x : i == 1 ? y : z; set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; } }
+    public float sqrMagnitude => x * x + y * y + z * z;
+    public float magnitude => Mathf.Sqrt(sqrMagnitude);
+    public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
+    public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+    public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+    public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
+    public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+    public static Vector3 operator *(float d, Vector3 a) => a * d;
+    public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
+    public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
+    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+    public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
+    public override int GetHashCode() => HashCode.Combine(x, y, z);
+    public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+    public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+    public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+    public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
+    public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
+}
