@@ -56,6 +56,15 @@ public static class Program
         Show("shop: buying a sprint level");
         Click("ShopClose");
         Play(1f, "back in the game");
+        Click("Pause");
+        Click("MainMenu");
+        Host.Step();
+        Show("main menu");
+        Click("Level1");
+        Host.Step();
+        Host.Step();
+        Player.Instance.GetAbility<MoveAbility>().moveDirection = Vector3.forward;
+        Play(2f, "level 1: walking");
     }
 
     static void Click(string name)
