@@ -31,16 +31,7 @@ public class Mission : MonoBehaviour
 
     void Start()
     {
-        HuntAbility hunt = Player.Instance.GetAbility<HuntAbility>();
-        if (hunt != null)
-        {
-            hunt.Kill += OnKill;
-        }
-        JumpAttackAbility jumpAttack = Player.Instance.GetAbility<JumpAttackAbility>();
-        if (jumpAttack != null)
-        {
-            jumpAttack.Kill += OnKill;
-        }
+        Player.Instance.AddKillListener(OnKill);
     }
 
     void OnKill(Animal killed)

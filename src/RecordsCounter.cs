@@ -25,16 +25,7 @@ public class RecordsCounter : MonoBehaviour
     {
         lastPosition = Player.Instance.transform.position;
         sizeOfPack = Player.Instance.GetAbility<SizeOfPackAbility>();
-        HuntAbility hunt = Player.Instance.GetAbility<HuntAbility>();
-        if (hunt != null)
-        {
-            hunt.Kill += OnKill;
-        }
-        JumpAttackAbility jumpAttack = Player.Instance.GetAbility<JumpAttackAbility>();
-        if (jumpAttack != null)
-        {
-            jumpAttack.Kill += OnKill;
-        }
+        Player.Instance.AddKillListener(OnKill);
     }
 
     void OnKill(Animal killed)
