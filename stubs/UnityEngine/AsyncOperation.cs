@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's AsyncOperation (not Unity's code).
-using System.Collections.Generic;
-
 namespace UnityEngine;
 
 public class AsyncOperation : YieldInstruction

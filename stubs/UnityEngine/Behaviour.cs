@@ -1,7 +1,4 @@
 // Stand-in for the Unity engine's Behaviour (not Unity's code).
-using System.Collections;
-using System.Collections.Generic;
-
 namespace UnityEngine;
 
 public class Behaviour : Component

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Component (not Unity's code).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine;
 

@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine's Coroutine (not Unity's code).
 using System.Collections;
-using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine;
 

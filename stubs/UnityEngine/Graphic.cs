@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's Graphic (not Unity's code).
-using UnityEngine.EventSystems;
-
 namespace UnityEngine.UI;
 
 public class Graphic : MonoBehaviour

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's LayerMask (not Unity's code).
-using System.Globalization;
-
 namespace UnityEngine;
 
 public struct LayerMask

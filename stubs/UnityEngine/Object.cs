@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's Object (not Unity's code).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine;

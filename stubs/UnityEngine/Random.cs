@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's Random (not Unity's code).
-using System.Globalization;
-
 namespace UnityEngine;
 
 public static class Random

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's Rect (not Unity's code).
-using System.Globalization;
-
 namespace UnityEngine;
 
 public struct Rect

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's RigidbodyConstraints (not Unity's code).
 using System;
-using Pairs = System.Collections.Generic.Dictionary<(int, int), (UnityEngine.Collider a, UnityEngine.Collider b)>;
 
 namespace UnityEngine;
 

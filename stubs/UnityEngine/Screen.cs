@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's Screen (not Unity's code).
-using System.Collections.Generic;
-
 namespace UnityEngine;
 
 public static class Screen

@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine's ScriptableObject (not Unity's code).
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine;
 

@@ -1,9 +1,4 @@
 // Stand-in for the Unity engine's Time (not Unity's code).
-using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
-using UnityEngine.SceneManagement;
-
 namespace UnityEngine;
 
 public static class Time

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's Vector2 (not Unity's code).
-using System.Globalization;
-
 namespace UnityEngine;
 
 public struct Vector2
