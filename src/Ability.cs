@@ -106,12 +106,9 @@ public class Ability : MonoBehaviour
 
     public bool RemoveActivator(object key)
     {
-        if (!activators.Remove(key))
-        {
-            return false;
-        }
+        bool removed = activators.Remove(key);
         UpdateState();
-        return true;
+        return removed;
     }
 
     public void AddDeactivator(object key)

@@ -20,7 +20,7 @@ public class Cheats : MonoBehaviour
     }
 
     /// <summary>
-    /// A wrong tap starts the order over.
+    /// After a wrong tap the longest start of the order that the last taps still match is kept.
     /// </summary>
     public void TapEnableCheats(bool left)
     {
@@ -30,12 +30,30 @@ public class Cheats : MonoBehaviour
         }
         else
         {
-            tapped = secretTaps[0] == left ? 1 : 0;
+            int length = tapped;
+            while (length > 0 && !LastTapsMatchStart(length, left))
+            {
+                length--;
+            }
+            tapped = length;
         }
         if (tapped == secretTaps.Length)
         {
             tapped = 0;
             cheatGUI.gameObject.SetActive(true);
         }
+    }
+
+    // The last taps are the matched start from index tapped - length + 1, then this tap.
+    bool LastTapsMatchStart(int length, bool left)
+    {
+        for (int i = 0; i < length - 1; i++)
+        {
+            if (secretTaps[tapped - length + 1 + i] != secretTaps[i])
+            {
+                return false;
+            }
+        }
+        return secretTaps[length - 1] == left;
     }
 }

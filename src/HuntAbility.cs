@@ -187,6 +187,7 @@ public class HuntAbility : ActiveAbility
             // direction, and the hunt stops.
             animalTransform.LookAt(animalTransform.forward + animalTransform.up + animalTransform.position, col.contacts[0].normal);
             AddDeactivator(this);
+            StartChecking();
         }
     }
 

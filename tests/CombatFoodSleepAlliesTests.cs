@@ -123,6 +123,13 @@ public class CombatFoodSleepAlliesTests : EngineTest
         Assert.True(hunt.active);
         Host.Run(0.5f);
         Assert.False(hunt.active);
+        endurance.Value = 100f;
+        Host.Run(1f);
+        Player.Instance.transform.position += Vector3.up * 0.15f;
+        Click(hunt.button);
+        Assert.True(hunt.active);
+        Host.Run(1f);
+        Assert.False(hunt.active);
         Assert.Equal(50f, deer.GetAbility<Health>().Value);
         hunt.perLevelMultiplier = 0.5f;
         hunt.level = 2;
@@ -269,6 +276,7 @@ public class CombatFoodSleepAlliesTests : EngineTest
         Host.Run(0.5f);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(ui.controlButtons.activeSelf);
+        Assert.True(sleep.button.gameObject.activeSelf);
         Assert.True(Ability<MoveAbility>().active);
         Assert.Equal(100f, Ability<Health>().Value);
         Assert.Equal(100f, Ability<Sleepinness>().Value);

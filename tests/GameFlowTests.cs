@@ -99,15 +99,29 @@ public class GameFlowTests : EngineTest
     [Fact]
     public void PanelsMoveByStateAndFreePlayHasNoMission()
     {
-        Load("menu");
-        var changer = Scenes.Obj("Changer").AddComponent<InterfaceChanger>();
-        changer.interfaceType = InterfaceTypes.Default;
-        Manager.interfaceChanger = changer;
-        var other = Scenes.Obj("Other");
-        Manager.panels.Add(new GameManager.Panel { state = S.SelectMode, gameObjects = new[] { other }, interfaceType = InterfaceTypes.Alternative });
+        // The changer wakes after the GameManager: unlinked first, then linked on a second load.
+        bool link = false;
+        GameObject other = null;
+        Host.RegisterScene("menuAlt", () =>
+        {
+            Scenes.BuildMenu();
+            var changer = Scenes.Obj("Changer").AddComponent<InterfaceChanger>();
+            changer.interfaceType = InterfaceTypes.Default;
+            var manager = UnityEngine.Object.FindObjectOfType<GameManager>();
+            manager.interfaceChanger = link ? changer : null;
+            other = Scenes.Obj("Other");
+            manager.panels.Add(new GameManager.Panel { state = link ? S.Menu : S.SelectMode, gameObjects = new[] { other }, interfaceType = InterfaceTypes.Alternative });
+        });
+        Load("menuAlt");
         Tap("Play");
         Assert.True(Panel(S.SelectMode).activeSelf);
         Assert.False(other.activeSelf);
+        link = true;
+        Load("menuAlt");
+        Assert.True(Panel(S.Menu).activeSelf);
+        Assert.False(other.activeSelf);
+        Load("menu");
+        Tap("Play");
         Manager.ButtonPrevPanel();
         Only(S.Menu);
         Tap("Play");
@@ -197,6 +211,8 @@ public class GameFlowTests : EngineTest
         Only(S.Win);
         Assert.Equal(3, Stars);
         Assert.Equal(350, SaveManager.Instance.saveCell.MONEY);
+        Assert.Equal("350", Money);
+        Assert.Equal(350, PlayerPrefs.GetInt("scores"));
         Manager.ScoresOnCurrentLevel = 200;
         Manager.Win();
         Assert.Equal(2, Stars);
@@ -343,6 +359,10 @@ public class GameFlowTests : EngineTest
         TapSecretOrder();
         Assert.False(gui.activeSelf);
         CoolTool.cheats = true;
+        foreach (var left in new[] { true, true, false, true })
+        {
+            Manager.TapEnableCheats(left);
+        }
         TapSecretOrder();
         Assert.True(gui.activeSelf);
         Tap("CheatMoney");

@@ -397,8 +397,7 @@ namespace LANRIDOR
             int stars = 0;
             if (SaveManager.Instance && SaveManager.Instance.saveCell)
             {
-                // Money is added to the save cell here without calling SaveData.
-                SaveManager.Instance.saveCell.MONEY += ScoresOnCurrentLevel;
+                AddMoney(ScoresOnCurrentLevel);
             }
 
             SetGameState(GameState.Win);
@@ -795,6 +794,10 @@ namespace LANRIDOR
             }
 
             state = _state;
+            if (interfaceChanger == null)
+            {
+                interfaceChanger = InterfaceChanger.Instance;
+            }
 
             foreach (var panel in panels)
             {
@@ -803,7 +806,7 @@ namespace LANRIDOR
                 // shown if both match.
                 bool isTargetPanel = panel.state == state;
 
-                if (InterfaceChanger.Instance != null)
+                if (interfaceChanger != null)
                 {
                     if (isTargetPanel)
                     {
