@@ -30,8 +30,11 @@ public static class Program
         Show("tutorial closed");
 
         var player = Player.Instance;
+        // One frame for the Eat button to show now that the apple is in reach.
+        Host.Step();
         Click("Eat");
-        Show("ate the apple");
+        // and one for the eaten apple to be gone.
+        Play(1f / 60f, "ate the apple");
         player.GetAbility<MoveAbility>().moveDirection = Vector3.forward;
         Play(1f, "walked 1 s");
         player.GetAbility<MoveAbility>().moveDirection = Vector3.zero;
@@ -98,6 +101,12 @@ public static class Program
             {
                 Console.WriteLine(string.Format("   {0}: health {1:0.#} at z {2:0.##}", bot.name, bot.GetAbility<Health>().Value, bot.transform.position.z));
             }
+            var food = new List<string>();
+            foreach (var item in UnityEngine.Object.FindObjectsOfType<Food>())
+            {
+                food.Add(item.name);
+            }
+            Console.WriteLine("   food: " + string.Join(" ", food));
         }
         var shown = new List<string>();
         foreach (var button in UnityEngine.Object.FindObjectsOfType<Button>())

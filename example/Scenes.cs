@@ -11,9 +11,16 @@ using UnityEngine.UI;
 public static class Scenes
 {
     static Transform controls;
+    // One settings asset, shared by both scenes as Unity shares it.
+    static GameManagerSettings settings;
 
     public static void Register()
     {
+        settings = ScriptableObject.CreateInstance<GameManagerSettings>();
+        settings.cloudId = "balance";
+        settings.licensesText = "Licences: placeholder art and sounds.";
+        settings.inMenuMusic = new AudioClip { name = "menu music" };
+        settings.inGameMusic = new AudioClip { name = "game music" };
         Host.RegisterScene("menu", BuildMenu);
         Host.RegisterScene("game", BuildGame);
     }
@@ -73,6 +80,7 @@ public static class Scenes
         ui.controlButtons = Obj("Controls", ui.transform);
         controls = ui.controlButtons.transform;
         ui.fadeImage = Obj("Fade", ui.transform).AddComponent<Image>();
+        ui.fadeImage.color = Color.clear;
         ui.progressBar = Obj("Progress", ui.transform).AddComponent<Image>();
         ui.progressBar.gameObject.SetActive(false);
         ui.metersText = NewText("Meters", ui.transform);
@@ -88,11 +96,7 @@ public static class Scenes
     static GameManager BuildGameManager(out Transform canvas)
     {
         var gm = Obj("GameManager").AddComponent<GameManager>();
-        gm.settings = ScriptableObject.CreateInstance<GameManagerSettings>();
-        gm.settings.cloudId = "balance";
-        gm.settings.licensesText = "Licences: placeholder art and sounds.";
-        gm.settings.inMenuMusic = new AudioClip { name = "menu music" };
-        gm.settings.inGameMusic = new AudioClip { name = "game music" };
+        gm.settings = settings;
         gm.panels = new List<GameManager.Panel>();
         canvas = Obj("Canvas", gm.transform).transform;
         gm.loadingPanel = Obj("Loading", canvas);
@@ -163,7 +167,8 @@ public static class Scenes
         var go = player.gameObject;
         go.AddComponent<Rigidbody>();
         var reach = Box<PlayerTriggerCollider>("Reach", new Vector3(0f, -0.5f, 1.5f), new Vector3(3f, 2f, 4f), true, go.transform);
-        go.AddComponent<Health>();
+        // Off, as on an animal that can be resurrected.
+        go.AddComponent<Health>().triggerColliderOnDeath = false;
         go.AddComponent<Endurance>();
         go.AddComponent<Satiety>().regeneration = -0.5f;
         go.AddComponent<RegenerationAbility>().perLevelRegenerationSpeed = new[] { 0.5f, 1f, 1.5f };
@@ -228,9 +233,6 @@ public static class Scenes
 
         var ui = BuildUI();
         Obj("ControlsPanel", ui.transform).AddComponent<ControlsPanel>();
-        var legend = Obj("MapLegend").AddComponent<MapLegendController>();
-        legend.legend = Obj("Legend", ui.transform);
-        legend.legend.SetActive(false);
         BuildPlayer();
         NewBot("Deer", new Vector3(0f, 0f, 9f), 180f, 50f).GetComponent<MoveAbility>().moveDirection = Vector3.forward;
         NewBot("Boar", new Vector3(20f, 0f, 20f), 0f, 80f);
@@ -254,7 +256,9 @@ public static class Scenes
         var gm = BuildGameManager(out canvas);
         gm.cameraMain = Obj("MainCamera").AddComponent<Camera>();
         gm.otherCamera = Obj("UICamera").AddComponent<Camera>();
+        gm.otherCamera.gameObject.SetActive(false);
         gm.backgroundCamImage = Obj("Background", canvas).AddComponent<RawImage>();
+        gm.backgroundCamImage.gameObject.SetActive(false);
         var game = Obj("GamePanel", canvas);
         NewButton("Pause", game.transform, () => gm.ButtonPause(true));
         NewButton("ShopOpen", game.transform, () => gm.ButtonShop(true));
@@ -284,6 +288,9 @@ public static class Scenes
         NewButton("Restart", lose.transform, () => gm.ButtonRestart());
         NewButton("MainMenu", lose.transform, () => gm.ButtonMainMenu());
         var map = Obj("MapPanel", canvas);
+        var legend = Obj("MapLegend").AddComponent<MapLegendController>();
+        legend.legend = Obj("Legend", map.transform);
+        legend.legend.SetActive(false);
         NewButton("MapClose", map.transform, () => gm.ButtonMap(false));
         var tutorial = Obj("TutorialPanel", canvas);
         NewButton("TutorialExit", tutorial.transform, gm.ExitTutorial);

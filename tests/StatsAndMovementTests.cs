@@ -79,6 +79,10 @@ public class StatsAndMovementTests : EngineTest
         Assert.Equal(100f, h.Value);
         Assert.True(Ability<MoveAbility>().active && sprint.activeSelf && longJump.activeSelf);
         Assert.Equal(1f, Time.timeScale);
+        Ability<MoveAbility>().moveDirection = Vector3.forward;
+        Host.Run(1f);
+        Assert.Equal(0f, Player.Instance.transform.position.y, 2);
+        Assert.Equal(3f, Player.Instance.transform.position.z, 2);
     }
 
     [Fact]
