@@ -9,11 +9,6 @@ public static class Extensions
         return array[UnityEngine.Random.Range(0, array.Length)];
     }
 
-    public static T RandomItem<T>(this List<T> list)
-    {
-        return list[UnityEngine.Random.Range(0, list.Count)];
-    }
-
     public static T LastItem<T>(this List<T> list)
     {
         return list[list.Count - 1];

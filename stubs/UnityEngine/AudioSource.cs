@@ -9,5 +9,4 @@ public class AudioSource : Behaviour
     public bool isPlaying { get; private set; }
     public void Play() => isPlaying = clip != null;
     public void Stop() => isPlaying = false;
-    public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 }

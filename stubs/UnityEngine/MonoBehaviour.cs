@@ -12,10 +12,5 @@ public class MonoBehaviour : Behaviour
         if (routine != null) routine.done = true;
     }
 
-    public void StopAllCoroutines()
-    {
-        foreach (var co in Host.coroutines) if (co.owner == this) co.done = true;
-    }
-
     public static void print(object message) => Debug.Log(message);
 }

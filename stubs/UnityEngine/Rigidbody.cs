@@ -6,7 +6,6 @@ public class Rigidbody : Component
     public Vector3 velocity { get; set; }
     public bool useGravity { get; set; } = true;
     public bool isKinematic { get; set; }
-    public float mass { get; set; } = 1f;
     public RigidbodyConstraints constraints { get; set; }
     public Vector3 position { get => transform.position; set => transform.position = value; }
 }

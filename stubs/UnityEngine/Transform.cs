@@ -34,8 +34,6 @@ public class Transform : Component
     public Vector3 right => rotation * Vector3.right;
     public Transform parent { get => parentTransform; set => SetParent(value); }
     public Transform root => parent == null ? this : parent.root;
-    public int childCount => children.Count;
-    public Transform GetChild(int index) => children[index];
 
     public void SetParent(Transform newParent, bool worldPositionStays = true)
     {

@@ -8,7 +8,6 @@ public class UnityEvent
     readonly List<UnityAction> calls = new();
     public void AddListener(UnityAction call) => calls.Add(call);
     public void RemoveListener(UnityAction call) => calls.RemoveAll(c => c == call);
-    public void RemoveAllListeners() => calls.Clear();
 
     public void Invoke()
     {
