@@ -316,16 +316,16 @@ public class HuntAbility : ActiveAbility
             Bot tempTarget = null;
             distance = -1;
 
-            // Here enduranceCost is compared as an absolute value, not as a fraction of max.
-            if (grabAbility.foodInMouth == null && !active && endurance.Value >= enduranceCost)
+            // The button shows only when Act could pay enduranceCost as a fraction of max.
+            if (grabAbility.foodInMouth == null && !active && endurance.Value >= endurance.maxValue * enduranceCost)
             {
                 var sphereCasts = Physics.SphereCastAll(animalTransform.position, huntRadius, vecUp, huntRadius, enemyMask);
                 foreach (var sphere in sphereCasts)
                 {
                     tempTarget = sphere.collider.GetComponent<Bot>();
-                    // Only living bots of size 2 or less whose tag is not ignored can be targets;
-                    // the closest by squared distance wins.
-                    if (tempTarget && tempTarget.size <= 2 && tempTarget.GetAbility<Health>().Value > 0
+                    // Only living bots of maximumEnemySize or less whose tag is not ignored can be
+                    // targets; the closest by squared distance wins.
+                    if (tempTarget && tempTarget.size <= maximumEnemySize && tempTarget.GetAbility<Health>().Value > 0
                      && !ignoredTags.Contains(tempTarget.tag))
                     {
                         float newDistance = (animalTransform.position - tempTarget.transform.position).sqrMagnitude;

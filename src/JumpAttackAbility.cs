@@ -126,15 +126,15 @@ public class JumpAttackAbility : ActiveAbility
                     {
                         Kill(an);
                     }
-                }
 
-                if (playerAbility)
-                {
-                    ShowEnemyHealth(health.Value / health.maxValue);
-                }
+                    if (playerAbility)
+                    {
+                        ShowEnemyHealth(health.Value / health.maxValue);
+                    }
 
-                // Only the first valid enemy is hit per attack.
-                return true;
+                    // Only the first living enemy is hit per attack.
+                    return true;
+                }
             }
         }
         return false;

@@ -78,6 +78,11 @@ public class LongJumpAbility : PassiveAbility
         }
 
         animal.collisionCheckers.Remove(this);
+        animal.useGravity = true;
+        if (animal.cc != null)
+        {
+            animal.cc.detectCollisions = true;
+        }
 
         foreach (var a in animal.animators)
         {

@@ -144,6 +144,10 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 		{
 			if ((poisonedHealths[i].health == null) || (poisonedHealths[i].startTime + poisonDuration < Time.time))
 			{
+				if (poisonedHealths[i].health != null)
+				{
+					poisonedHealths[i].health.Death -= OnAnimalDies;
+				}
 				poisonedHealths.RemoveAt(i);
 				i--;
 				continue;
@@ -169,6 +173,7 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 
 	private void OnAnimalDies(Health health, string message)
 	{
+		health.Death -= OnAnimalDies;
 		poisonedHealths.RemoveAll((PoisonedHealth o) => (Object)o.health == health);
 	}
 

@@ -41,6 +41,7 @@ public class PredatorAbility : Ability, IItemChecker
 			}
 			else
 			{
+				ability.Death -= OnOtherAnimalDies;
 				ability.Death += OnOtherAnimalDies;
 			}
 		}

@@ -37,7 +37,7 @@ public class SpawnAlliesAbility : ActiveAbility
 		base.Update();
 		// The spawn becomes available once the SpawnAllies stat is full and the pack limit allows
 		// it.
-		if (spawnStat.Value == spawnStat.maxValue && sizeOfPackAbility.spawned <= sizeOfPackAbility.MaxAllies)
+		if (spawnStat.Value == spawnStat.maxValue && sizeOfPackAbility.spawned < sizeOfPackAbility.MaxAllies)
 		{
 			AddActivator(this);
 		}
@@ -64,7 +64,7 @@ public class SpawnAlliesAbility : ActiveAbility
 	{
 		AlliesSpawner component = col.GetComponent<AlliesSpawner>();
 		if ((component != null) && (component.parentAnimal == animal) 
-		                        && (sizeOfPackAbility.spawned <= sizeOfPackAbility.MaxAllies))
+		                        && (sizeOfPackAbility.spawned < sizeOfPackAbility.MaxAllies))
 		{
 			// Progress grows by 0.1 per second, so it takes about 10 s of standing inside to
 			// spawn.

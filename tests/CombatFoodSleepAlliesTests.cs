@@ -350,7 +350,6 @@ public class CombatFoodSleepAlliesTests : EngineTest
         Assert.Equal(12f, ally.GetAbility<AttackAbility>().damage);
         Assert.Equal(1, pack.spawned);
         Assert.True(spawner == null);
-        pack.spawned = 2;
         stat.Value = stat.maxValue;
         Host.Step();
         Assert.False(spawn.button.gameObject.activeSelf);

@@ -173,6 +173,10 @@ public class GameFlowTests : EngineTest
         Only(S.Game);
         Assert.False(GBNHZshow.Instance.intervalAdPaused);
         Assert.True(gm.cameraMain.gameObject.activeSelf);
+        var shot = gm.tempTexture2D;
+        Tap("ShopOpen");
+        Host.Step();
+        Assert.True(shot == null && gm.tempTexture2D);
         Load("game");
         Assert.Equal(4.4, Ability<HuntAbility>().huntRadius, 3);
     }

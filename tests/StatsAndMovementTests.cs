@@ -238,7 +238,8 @@ public class StatsAndMovementTests : EngineTest
     {
         Load("game");
         var go = Body(typeof(CharacterController), typeof(Endurance), typeof(MoveAbility), typeof(WallMoveAbility), typeof(LongJumpAbility));
-        go.GetComponent<CharacterController>().center = Vector3.up;
+        var cc = go.GetComponent<CharacterController>();
+        cc.center = Vector3.up;
         go.transform.position = new Vector3(5f, 0f, 0f);
         var lj = Wake<LongJumpAbility>(go);
         var a = go.GetComponent<Bot>();
@@ -247,12 +248,12 @@ public class StatsAndMovementTests : EngineTest
         e.Value = 4f;
         lj.Act();
         Host.Run(0.25f);
-        Assert.True(!lj.active && a.useGravity && go.transform.position.y > 1f);
+        Assert.True(!lj.active && a.useGravity && cc.detectCollisions && go.transform.position.y > 1f);
         e.Value = 100f;
         lj.maxJumpTime = 0.1f;
         lj.Act();
         Host.Run(0.2f);
-        Assert.True(!lj.active && go.transform.position.y > 1f);
+        Assert.True(!lj.active && a.useGravity && cc.detectCollisions && go.transform.position.y > 1f);
         lj.maxJumpTime = 3f;
         lj.moveAbilities[0].moveSpeed = 3f;
         lj.Act();

@@ -649,6 +649,8 @@ namespace LANRIDOR
             LANRIDORCheatGUI.OnAddMoney -= AddMoney;
             LANRIDORCheatGUI.OnClearPrefs -= ClearPrefs;
             LANRIDORCheatGUI.OnWinLevel -= CompleteMission;
+            Destroy(tempTexture2D);
+            Destroy(mainScreenRenderTexture);
         }
 
         void Init()
@@ -852,6 +854,7 @@ namespace LANRIDOR
                 {
                     cameraMain.targetTexture = mainScreenRenderTexture;
                     cameraMain.Render();
+                    Destroy(tempTexture2D);
                     tempTexture2D = RTImage(cameraMain);
                     cameraMain.targetTexture = null;
                     backgroundCamImage.texture = mainScreenRenderTexture;
