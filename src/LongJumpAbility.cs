@@ -109,7 +109,7 @@ public class LongJumpAbility : PassiveAbility
         }
         else if (endurance == null || endurance.Value >= 20 * refreshTime)
         {
-            var angle = (float)(45 * Mathf.Deg2Rad);
+            var angle = 45 * Mathf.Deg2Rad;
             jumpVector = new Vector3(0f, Mathf.Sin(angle), Mathf.Cos(angle)) * moveAbilities[0].moveSpeed * 1.5f * bodyLength;
 
             if (animal.cc != null)

@@ -49,10 +49,10 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 	public void CheckItem(GameObject item)
 	{
 		Animal component = item.GetComponent<Animal>();
-		if (component != null && (bool)component && component.side != animal.side)
+		if (component != null && component.side != animal.side)
 		{
 			Health ability = component.GetAbility<Health>();
-			if ((bool)ability)
+			if (ability)
 			{
 				otherAnimalsHealths.Add(ability);
 			}
@@ -62,10 +62,10 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 	public void UncheckItem(GameObject item)
 	{
 		Animal component = item.GetComponent<Animal>();
-		if (component != null && (bool)component && component.side != animal.side)
+		if (component != null && component.side != animal.side)
 		{
 			Health ability = component.GetAbility<Health>();
-			if ((bool)ability)
+			if (ability)
 			{
 				otherAnimalsHealths.Remove(ability);
 			}
@@ -81,7 +81,7 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 		// base class.
 		disableAbilityItself = false;
 		venom = GetAbility<Venom>();
-		if ((bool)venom)
+		if (venom)
 		{
 			venom.ValueChanged += OnVenomChanged;
 		}
@@ -102,7 +102,7 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 	public override void Act()
 	{
 		base.Act();
-		if ((bool)venom)
+		if (venom)
 		{
 			venom.Value -= neededVenom;
 		}
@@ -112,11 +112,11 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 		});
 		foreach (Health otherAnimalsHealth in otherAnimalsHealths)
 		{
-			if (!(otherAnimalsHealth == null))
+			if (otherAnimalsHealth != null)
 			{
 				// A target that is already poisoned gets its timer restarted rather than a second
 				// entry, so poison never stacks on one target.
-				PoisonedHealth poisonedHealth = poisonedHealths.Find((PoisonedHealth o) => (Object)o.health == otherAnimalsHealth);
+				PoisonedHealth poisonedHealth = poisonedHealths.Find((PoisonedHealth o) => o.health == otherAnimalsHealth);
 				if (poisonedHealth == null)
 				{
 					poisonedHealth = new PoisonedHealth(otherAnimalsHealth);
@@ -174,7 +174,7 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 	private void OnAnimalDies(Health health, string message)
 	{
 		health.Death -= OnAnimalDies;
-		poisonedHealths.RemoveAll((PoisonedHealth o) => (Object)o.health == health);
+		poisonedHealths.RemoveAll((PoisonedHealth o) => o.health == health);
 	}
 
 	// Grows from the starting duration: 10 + 2*2 = 14 at level 2, however often it is called.

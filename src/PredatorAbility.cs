@@ -22,7 +22,7 @@ public class PredatorAbility : Ability, IItemChecker
 	public void CheckItem(GameObject item)
 	{
 		Animal componentInChildren = item.GetComponentInChildren<Animal>(true);
-		if ((bool) componentInChildren && componentInChildren.enabled && componentInChildren.side != animal.side)
+		if (componentInChildren && componentInChildren.enabled && componentInChildren.side != animal.side)
 		{
 			Health ability = componentInChildren.GetAbility<Health>();
 			if (!ability)
@@ -30,7 +30,7 @@ public class PredatorAbility : Ability, IItemChecker
 				return;
 			}
 			// Animals with a CarAbility are never turned into food.
-			if ((bool) componentInChildren.GetAbility<CarAbility>())
+			if (componentInChildren.GetAbility<CarAbility>())
 			{
 				return;
 			}
@@ -61,7 +61,7 @@ public class PredatorAbility : Ability, IItemChecker
 			Food obj = gameObject.AddComponent<Food>();
 			obj.size = health.animal.size;
 			obj.grabPosition = health.grabPositon;
-			if ((bool) gameObject.GetComponent<BossAbility>())
+			if (gameObject.GetComponent<BossAbility>())
 			{
 				obj.healthRestore = 30f;
 				obj.satietyRestore = 40f;

@@ -39,9 +39,9 @@ public class SinkAbility : PassiveAbility, IItemChecker
 		base.AbilityStart();
 		// This only applies to animals whose upper-cased name is listed in animalsNames. For any
 		// other animal the ability is turned off.
-		if ((bool)SaveManager.Instance && (bool) SaveManager.Instance.saveCell && animalsNames.Contains(SaveManager.Instance.saveCell.Animals[SaveManager.Instance.saveCell.CURRENT_ANIMAL].name.ToUpper()))
+		if (SaveManager.Instance && SaveManager.Instance.saveCell && animalsNames.Contains(SaveManager.Instance.saveCell.Animals[SaveManager.Instance.saveCell.CURRENT_ANIMAL].name.ToUpper()))
 		{
-			if ((bool)trigger)
+			if (trigger)
 			{
 				currDelay = sinkDelay;
 				trigger.itemCheckers.Add(this);
@@ -112,7 +112,7 @@ public class SinkAbility : PassiveAbility, IItemChecker
 		}
 		while (true)
 		{
-			if ((bool)health)
+			if (health)
 			{
 				health.ApplyDamage(this, "sink", startHealth * damageHealthMultiplier * Time.deltaTime, false);
 			}

@@ -73,7 +73,7 @@ public class SleepAbility : ActiveAbility, IItemChecker
 			animal.cc.enabled = false;
 		}
 		// The constraints are saved so they can be put back after FreezeAll.
-		RigidbodyConstraints constraints = ((!(animal.rb != null)) ? RigidbodyConstraints.None : animal.rb.constraints);
+		RigidbodyConstraints constraints = animal.rb != null ? animal.rb.constraints : RigidbodyConstraints.None;
 		disabledAbilities = new List<Ability>();
 		foreach (Ability ability in animal.abilities)
 		{

@@ -49,11 +49,11 @@ public class SplashBloodAbility : Ability
 		if (bloodOnAbilityPosition)
 		{
 			// Each hit spawns a random blood effect, which is destroyed after bloodLifetime.
-			gameObject = (Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), transform.position, transform.rotation) as GameObject);
+			gameObject = Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), transform.position, transform.rotation);
 		}
 		else
 		{
-			gameObject = (Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), animal.animalTransform.position, animal.animalTransform.rotation) as GameObject);
+			gameObject = Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), animal.animalTransform.position, animal.animalTransform.rotation);
 		}
 		Destroy(gameObject, bloodLifetime);
 	}
