@@ -46,13 +46,13 @@ public class GrabAbility : ActiveAbility, IItemChecker
 
         if (mouth == null)
         {
-            var tcma = animal.GetAbility<CustomizeModelAbility>();
-            if (tcma)
+            var customizeModelAbility = animal.GetAbility<CustomizeModelAbility>();
+            if (customizeModelAbility)
             {
-                tcma.GetActiveModel += SetMouth;
-                if (tcma.activeModel)
+                customizeModelAbility.GetActiveModel += SetMouth;
+                if (customizeModelAbility.activeModel)
                 {
-                    SetMouth(tcma.activeModel);
+                    SetMouth(customizeModelAbility.activeModel);
                 }
             }
         }

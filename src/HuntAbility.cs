@@ -75,13 +75,13 @@ public class HuntAbility : ActiveAbility
             trail.SetActive(false);
         }
 
-        var tcma = this.GetAbility<CustomizeModelAbility>();
-        if (tcma)
+        var customizeModelAbility = this.GetAbility<CustomizeModelAbility>();
+        if (customizeModelAbility)
         {
-            tcma.GetActiveModel += FindParticle;
-            if (tcma.activeModel)
+            customizeModelAbility.GetActiveModel += FindParticle;
+            if (customizeModelAbility.activeModel)
             {
-                FindParticle(tcma.activeModel);
+                FindParticle(customizeModelAbility.activeModel);
             }
         }
     }

@@ -48,26 +48,26 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 	// Only animals on another side with a Health ability get tracked as targets.
 	public void CheckItem(GameObject item)
 	{
-		Animal component = item.GetComponent<Animal>();
-		if (component != null && component.side != animal.side)
+		Animal otherAnimal = item.GetComponent<Animal>();
+		if (otherAnimal != null && otherAnimal.side != animal.side)
 		{
-			Health ability = component.GetAbility<Health>();
-			if (ability)
+			Health health = otherAnimal.GetAbility<Health>();
+			if (health)
 			{
-				otherAnimalsHealths.Add(ability);
+				otherAnimalsHealths.Add(health);
 			}
 		}
 	}
 
 	public void UncheckItem(GameObject item)
 	{
-		Animal component = item.GetComponent<Animal>();
-		if (component != null && component.side != animal.side)
+		Animal otherAnimal = item.GetComponent<Animal>();
+		if (otherAnimal != null && otherAnimal.side != animal.side)
 		{
-			Health ability = component.GetAbility<Health>();
-			if (ability)
+			Health health = otherAnimal.GetAbility<Health>();
+			if (health)
 			{
-				otherAnimalsHealths.Remove(ability);
+				otherAnimalsHealths.Remove(health);
 			}
 		}
 	}

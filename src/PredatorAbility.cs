@@ -21,28 +21,28 @@ public class PredatorAbility : Ability, IItemChecker
 	// dead is turned into food and offered to eat right away.
 	public void CheckItem(GameObject item)
 	{
-		Animal componentInChildren = item.GetComponentInChildren<Animal>(true);
-		if (componentInChildren && componentInChildren.enabled && componentInChildren.side != animal.side)
+		Animal otherAnimal = item.GetComponentInChildren<Animal>(true);
+		if (otherAnimal && otherAnimal.enabled && otherAnimal.side != animal.side)
 		{
-			Health ability = componentInChildren.GetAbility<Health>();
-			if (!ability)
+			Health otherHealth = otherAnimal.GetAbility<Health>();
+			if (!otherHealth)
 			{
 				return;
 			}
 			// Animals with a CarAbility are never turned into food.
-			if (componentInChildren.GetAbility<CarAbility>())
+			if (otherAnimal.GetAbility<CarAbility>())
 			{
 				return;
 			}
-			if (ability.Value == 0f)
+			if (otherHealth.Value == 0f)
 			{
-				OnOtherAnimalDies(ability, null);
+				OnOtherAnimalDies(otherHealth, null);
 				eatAbility.CheckItem(item);
 			}
 			else
 			{
-				ability.Death -= OnOtherAnimalDies;
-				ability.Death += OnOtherAnimalDies;
+				otherHealth.Death -= OnOtherAnimalDies;
+				otherHealth.Death += OnOtherAnimalDies;
 			}
 		}
 	}
@@ -55,27 +55,27 @@ public class PredatorAbility : Ability, IItemChecker
 	// and 20 for others.
 	private void OnOtherAnimalDies(Health health, string source)
 	{
-		GameObject gameObject = health.animal.gameObject;
-		if (gameObject.GetComponent<Food>() == null)
+		GameObject corpse = health.animal.gameObject;
+		if (corpse.GetComponent<Food>() == null)
 		{
-			Food obj = gameObject.AddComponent<Food>();
-			obj.size = health.animal.size;
-			obj.grabPosition = health.grabPositon;
-			if (gameObject.GetComponent<BossAbility>())
+			Food food = corpse.AddComponent<Food>();
+			food.size = health.animal.size;
+			food.grabPosition = health.grabPositon;
+			if (corpse.GetComponent<BossAbility>())
 			{
-				obj.healthRestore = 30f;
-				obj.satietyRestore = 40f;
+				food.healthRestore = 30f;
+				food.satietyRestore = 40f;
 			}
 			else
 			{
-				obj.healthRestore = 15f;
-				obj.satietyRestore = 20f;
+				food.healthRestore = 15f;
+				food.satietyRestore = 20f;
 			}
 		}
 		// The corpse is offered for eating only if it is already inside the eat trigger.
-		if (eatAbility.trigger.collidedObjects.Contains(gameObject))
+		if (eatAbility.trigger.collidedObjects.Contains(corpse))
 		{
-			eatAbility.CheckItem(gameObject);
+			eatAbility.CheckItem(corpse);
 		}
 	}
 }

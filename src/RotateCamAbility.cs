@@ -18,10 +18,9 @@ public class RotateCamAbility : PassiveAbility
 	public override void Act()
 	{
 		if (ControlsPanel.Instance == null) return;
-		float num = moveAbility.moveDirection.z;
 		// While moving forward or back without touching the control panel, both rigs ease back to
 		// neutral. At a factor of 8 per second, that is about 13% per frame at 60 fps.
-		if (!ControlsPanel.Instance.active && Mathf.Abs(num) > 0.1f)
+		if (!ControlsPanel.Instance.active && Mathf.Abs(moveAbility.moveDirection.z) > 0.1f)
 		{
 			camRigX.localRotation = Quaternion.Lerp(camRigX.localRotation, Quaternion.identity, Time.deltaTime * 8f);
 			camRigY.localRotation = Quaternion.Lerp(camRigY.localRotation, Quaternion.identity, Time.deltaTime * 8f);

@@ -40,10 +40,10 @@ public class SleepAbility : ActiveAbility, IItemChecker
 
 	public void CheckItem(GameObject item)
 	{
-		Home component = item.GetComponent<Home>();
-		if (component != null)
+		Home itemHome = item.GetComponent<Home>();
+		if (itemHome != null)
 		{
-			home = component;
+			home = itemHome;
 			// Sleep can only be used while the animal is near a Home.
 			AddActivator(item);
 		}

@@ -62,20 +62,20 @@ public class SpawnAlliesAbility : ActiveAbility
 
 	public override void AnimalOnTriggerStay(Collider col)
 	{
-		AlliesSpawner component = col.GetComponent<AlliesSpawner>();
-		if ((component != null) && (component.parentAnimal == animal) 
+		AlliesSpawner spawner = col.GetComponent<AlliesSpawner>();
+		if ((spawner != null) && (spawner.parentAnimal == animal) 
 		                        && (sizeOfPackAbility.spawned < sizeOfPackAbility.MaxAllies))
 		{
 			// Progress grows by 0.1 per second, so it takes about 10 s of standing inside to
 			// spawn.
-			component.currentProgress += Time.deltaTime * 0.1f;
-			UIController.Instance.ShowProgress(buttonSprite, component.currentProgress, 3f, false);
-			if (component.currentProgress >= 1f)
+			spawner.currentProgress += Time.deltaTime * 0.1f;
+			UIController.Instance.ShowProgress(buttonSprite, spawner.currentProgress, 3f, false);
+			if (spawner.currentProgress >= 1f)
 			{
-				component.currentProgress = 0f;
-				for (int i = 0; i < component.spawnCount; i++)
+				spawner.currentProgress = 0f;
+				for (int i = 0; i < spawner.spawnCount; i++)
 				{
-					Bot bot = Instantiate(allyPrefab, component.transform.position, Quaternion.identity);
+					Bot bot = Instantiate(allyPrefab, spawner.transform.position, Quaternion.identity);
 					AllyAbility allyAbility = bot.GetAbility<AllyAbility>();
 					allyAbility.SetAlly(animal);
 					sizeOfPackAbility.spawned++;
@@ -87,19 +87,19 @@ public class SpawnAlliesAbility : ActiveAbility
 						allyAttackAbility.baseAttack + allyAttackAbility.perLevelBonus * allyAttackAbility.level;
 				}
 				// The spawner is used up once it has spawned its allies.
-				Destroy(component.gameObject);
+				Destroy(spawner.gameObject);
 			}
 		}
 	}
 
 	public override void AnimalOnTriggerExit(Collider col)
 	{
-		AlliesSpawner component = col.GetComponent<AlliesSpawner>();
-		if ((component != null) && (component.parentAnimal == animal))
+		AlliesSpawner spawner = col.GetComponent<AlliesSpawner>();
+		if ((spawner != null) && (spawner.parentAnimal == animal))
 		{
 			// Leaving the trigger loses any progress made so far.
-			component.currentProgress = 0f;
-			UIController.Instance.ShowProgress(buttonSprite, component.currentProgress, 3f, false);
+			spawner.currentProgress = 0f;
+			UIController.Instance.ShowProgress(buttonSprite, spawner.currentProgress, 3f, false);
 		}
 	}
 }

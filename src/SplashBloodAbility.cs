@@ -45,16 +45,16 @@ public class SplashBloodAbility : Ability
 
 	public void OnDamage(Object source, Health health, string message)
 	{
-		GameObject gameObject;
+		GameObject blood;
 		if (bloodOnAbilityPosition)
 		{
 			// Each hit spawns a random blood effect, which is destroyed after bloodLifetime.
-			gameObject = Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), transform.position, transform.rotation);
+			blood = Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), transform.position, transform.rotation);
 		}
 		else
 		{
-			gameObject = Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), animal.animalTransform.position, animal.animalTransform.rotation);
+			blood = Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), animal.animalTransform.position, animal.animalTransform.rotation);
 		}
-		Destroy(gameObject, bloodLifetime);
+		Destroy(blood, bloodLifetime);
 	}
 }
