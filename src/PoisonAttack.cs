@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 [UsesAnimation("poisonAttack")]
 [Prefix("Ядовитая атака", "Poison attack", PrefixAttribute.PrefixType.Show)]
-[RequiredAbility(new[] {typeof(Venom)})]
+[RequiredAbility(typeof(Venom))]
 public class PoisonAttack : ActiveAbility, IItemChecker
 {
 	// Tracks one poisoned target and when its poison timer started, so a repeat hit can restart
@@ -106,17 +106,14 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 		{
 			venom.Value -= neededVenom;
 		}
-		animal.animators.ForEach(delegate(Animator animator)
-		{
-			animator.SetTrigger("poisonAttack");
-		});
+		animal.animators.ForEach(animator => animator.SetTrigger("poisonAttack"));
 		foreach (Health otherAnimalsHealth in otherAnimalsHealths)
 		{
 			if (otherAnimalsHealth != null)
 			{
 				// A target that is already poisoned gets its timer restarted rather than a second
 				// entry, so poison never stacks on one target.
-				PoisonedHealth poisonedHealth = poisonedHealths.Find((PoisonedHealth o) => o.health == otherAnimalsHealth);
+				PoisonedHealth poisonedHealth = poisonedHealths.Find(o => o.health == otherAnimalsHealth);
 				if (poisonedHealth == null)
 				{
 					poisonedHealth = new PoisonedHealth(otherAnimalsHealth);
@@ -174,7 +171,7 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 	private void OnAnimalDies(Health health, string message)
 	{
 		health.Death -= OnAnimalDies;
-		poisonedHealths.RemoveAll((PoisonedHealth o) => o.health == health);
+		poisonedHealths.RemoveAll(o => o.health == health);
 	}
 
 	// Grows from the starting duration: 10 + 2*2 = 14 at level 2, however often it is called.

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [Prefix("Хищник", "Predator", PrefixAttribute.PrefixType.Show)]
-[RequiredAbility(new[] {typeof(EatAbility)})]
+[RequiredAbility(typeof(EatAbility))]
 public class PredatorAbility : Ability, IItemChecker
 {
 	public PlayerTriggerCollider triggerCollider;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 [TargetRefresh(refreshType = RefreshMask.UpdateOrTimer, refreshMin = 0.01f, refreshMax = 3f, refreshTime = 2f, preferredRefresh = PassiveAbility.RefreshType.TimedDelay)]
 [Prefix("Регенерация", "Regeneration", PrefixAttribute.PrefixType.Show)]
-[RequiredAbility(new[] {typeof(Health)})]
+[RequiredAbility(typeof(Health))]
 public class RegenerationAbility : PassiveAbility
 {
 	public float regenSpeed = 0.5f;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [Prefix("Сытость", null, PrefixAttribute.PrefixType.Show)]
-[RequiredAbility(new[] {typeof(Health), typeof(EatAbility)})]
+[RequiredAbility(typeof(Health), typeof(EatAbility))]
 public class Satiety : StatAbility
 {
     public float damageSpeed = 1f;

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-[RequiredAbility(new[] {typeof(Sleepinness)})]
+[RequiredAbility(typeof(Sleepinness))]
 [Prefix("Сон", null, PrefixAttribute.PrefixType.Show)]
 public class SleepAbility : ActiveAbility, IItemChecker
 {

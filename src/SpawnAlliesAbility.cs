@@ -1,13 +1,7 @@
 using UnityEngine;
 
 [Prefix("Спаун союзников", "Только для AngryAnimals", PrefixAttribute.PrefixType.Show)]
-[RequiredAbility(new[]
-{
-	typeof(AllyAttackAbility),
-	typeof(AllyHealthAbility),
-	typeof(SizeOfPackAbility),
-	typeof(SpawnAllies)
-})]
+[RequiredAbility(typeof(AllyAttackAbility), typeof(AllyHealthAbility), typeof(SizeOfPackAbility), typeof(SpawnAllies))]
 public class SpawnAlliesAbility : ActiveAbility
 {
 	public AlliesSpawner spawnerPrefab;

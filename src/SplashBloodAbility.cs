@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [Prefix("Всплески крови", null, PrefixAttribute.PrefixType.Show)]
-[RequiredAbility(new[] {typeof(Health)})]
+[RequiredAbility(typeof(Health))]
 public class SplashBloodAbility : Ability
 {
 	private Health health;

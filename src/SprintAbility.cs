@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 [TargetRefresh(refreshType = RefreshMask.Update)]
 [Prefix("Спринт", "Sprint", PrefixAttribute.PrefixType.Show)]
-[RequiredAbility(new[] {typeof(Endurance)})]
+[RequiredAbility(typeof(Endurance))]
 public class SprintAbility : PassiveAbility
 {
 	public Button button;
