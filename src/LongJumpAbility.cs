@@ -130,11 +130,6 @@ public class LongJumpAbility : PassiveAbility
     public override void AnimalOnCollisionEnter(Collision col)
     {
         animal.animalTransform.LookAt(animal.animalTransform.forward.XZ() + animal.animalTransform.position);
-        animal.useGravity = true;
-        if (animal.cc != null)
-        {
-            animal.cc.detectCollisions = true;
-        }
         AddDeactivator(this);
     }
 
@@ -143,11 +138,6 @@ public class LongJumpAbility : PassiveAbility
         if (hit.gameObject.GetComponent<CharacterController>() == null)
         {
             animal.animalTransform.LookAt(animal.animalTransform.forward.XZ() + animal.animalTransform.position);
-            animal.useGravity = true;
-            if (animal.cc != null)
-            {
-                animal.cc.detectCollisions = true;
-            }
             AddDeactivator(this);
         }
     }
